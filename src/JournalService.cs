@@ -687,10 +687,7 @@ namespace Sage.Business.CRE
                             break;
                         case RowType.ContinueHeading:
                             text = column.GetContinueHeading().Text;
-                            // This measures continue-heading text with the heading's format, while
-                            // PrintRow draws it with the continue heading's own format, so heights
-                            // can differ if the two formats differ.
-                            format = column.GetHeading().Format;
+                            format = column.GetContinueHeading().Format;
                             break;
                         case RowType.Row:
                             if (currentRow < column.Cells.Count)
