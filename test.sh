@@ -10,4 +10,5 @@ pgrep -x cupsd >/dev/null || /usr/sbin/cupsd
 for i in $(seq 30); do lpstat -r | grep -q "is running" && break; sleep 1; done
 lpadmin -p Journal -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpadmin -d Journal
-dotnet test Journal.slnx
+dotnet build Journal.slnx
+dotnet test Journal.slnx --no-build
