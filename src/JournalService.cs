@@ -41,18 +41,19 @@ namespace Sage.Business.CRE
             
             try
             {
-                PrintDocument printDocument = new PrintDocument();
-
-                StandardPrintController printController = new StandardPrintController();
-                printDocument.PrintController = printController;
+                using (PrintDocument printDocument = new PrintDocument())
+                {
+                    StandardPrintController printController = new StandardPrintController();
+                    printDocument.PrintController = printController;
                 
-                printDocument.PrinterSettings = settings;
+                    printDocument.PrinterSettings = settings;
 
-                printDocument.BeginPrint += new PrintEventHandler(OnBeginPrint);
-                printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
-                printDocument.EndPrint += new PrintEventHandler(OnEndPrint);
+                    printDocument.BeginPrint += new PrintEventHandler(OnBeginPrint);
+                    printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
+                    printDocument.EndPrint += new PrintEventHandler(OnEndPrint);
                 
-                printDocument.Print();
+                    printDocument.Print();
+                }
             }
             catch (Exception ex)
             {
@@ -249,12 +250,17 @@ namespace Sage.Business.CRE
                 PrinterSettings settings = new PrinterSettings();
                 settings.PrinterName = SagePdf.PdfPrintDriverName;
                 
-                Print(settings);
-                
-                // Options are cleared after printing so later jobs sent to this printer do not
-                // silently reuse the path.
-                printDriver.FileNameOptions = 0;
-                printDriver.DriverEnd();
+                try
+                {
+                    Print(settings);
+                }
+                finally
+                {
+                    // Options are cleared after printing, even when it fails, so later jobs sent
+                    // to this printer do not silently reuse the path.
+                    printDriver.FileNameOptions = 0;
+                    printDriver.DriverEnd();
+                }
             }
             catch (Exception ex)
             {
@@ -277,6 +283,7 @@ namespace Sage.Business.CRE
                 {
                     WriteTextSection(_header, writer);
                     WriteTextSections(writer);
+                    WriteTextSection(_footer, writer);
                 }
             }
             catch (Exception ex)
@@ -569,6 +576,7 @@ namespace Sage.Business.CRE
                              ref hSize, _header, ref hRow);
                 if (noRoomForHeader)
                 {
+                    font.Dispose();
                     eventArgs.HasMorePages = false;
                     return;
                 }
@@ -582,6 +590,7 @@ namespace Sage.Business.CRE
                 _printedPortionOfBody = false;
                 PrintSection(eventArgs.Graphics, font, ref footerTopLeft, 
                              ref fSize, _footer, ref fRow);
+                font.Dispose();
                 if (noRoomForFooter)
                 {
                     eventArgs.HasMorePages = false;
@@ -707,6 +716,7 @@ namespace Sage.Business.CRE
                     // MeasureString wraps at the column width, so the row height is that of the
                     // tallest wrapped cell.
                     SizeF rowSize = graphics.MeasureString(text, fontToUse, (int)widthPixels);
+                    fontToUse.Dispose();
 
                     if (rowSize.Height > height)
                         height = rowSize.Height;
@@ -916,6 +926,7 @@ namespace Sage.Business.CRE
                     RectangleF rect = new RectangleF(colTopLeft, rowSize);
                     
                     graphics.DrawString(text, fontToUse, Brushes.Black, rect, format.Format);
+                    fontToUse.Dispose();
 
                     // move to the following column
                     colTopLeft.X += widthPixels;
@@ -954,7 +965,7 @@ namespace Sage.Business.CRE
                     style = style | FontStyle.Underline;
 
                 // Styles add to the base font's style and never remove from it; a new Font is made
-                // on each call.
+                // on each call, and the caller disposes it.
                 Font fontToUse = new Font(font.FontFamily, font.Size, style);
 
                 return fontToUse;

@@ -98,7 +98,7 @@ namespace Sage.Business.CRE.Tests
         }
 
         [Fact]
-        public void SaveToTextWritesHeaderThenSectionsInColumns()
+        public void SaveToTextWritesHeaderSectionsInColumnsThenFooter()
         {
             SectionWithLines header = new SectionWithLines();
             header.AddLine("Page #PageNumber#");
@@ -118,10 +118,11 @@ namespace Sage.Business.CRE.Tests
             journal.PageWidthInCharacters = 40;
             journal.AddHeader(header);
             journal.AddSection(section);
+            journal.AddFooter(header);
 
             string path = PathOf("journal.txt");
             Assert.Equal(path, journal.SaveToFile(path, false));
-            Assert.Equal(new[] { "Page 1", "A         B         C", "Overlong-nameab     x", "c         y" },
+            Assert.Equal(new[] { "Page 1", "A         B         C", "Overlong-nameab     x", "c         y", "Page 1" },
                          File.ReadAllLines(path));
         }
 
