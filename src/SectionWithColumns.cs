@@ -126,11 +126,11 @@ namespace Sage.Business.CRE
             }
         }
 
-        public IColumn this[int id]
+        public IColumn this[int index]
         {
             get
             {
-                return _columns[id] as Column;
+                return _columns[index] as Column;
             }
         }
   
