@@ -781,43 +781,43 @@ namespace Sage.Business.CRE
 
                 IColumnCollection columns = section.Columns;
 
-                bool morePages = true;
+                bool roomOnPage = true;
 
                 // display column headings
 
                 if (currentRow == 0)
                 {
-                    morePages = PrintColumnHeadings(graphics, font, columns, 
-                                                    RowType.Heading, ref topLeft, ref size);
+                    roomOnPage = PrintColumnHeadings(graphics, font, columns, 
+                                                     RowType.Heading, ref topLeft, ref size);
                 }
                 else
                 {
-                    morePages = PrintColumnHeadings(graphics, font, columns, 
-                                                    RowType.ContinueHeading, ref topLeft, ref size);
+                    roomOnPage = PrintColumnHeadings(graphics, font, columns, 
+                                                     RowType.ContinueHeading, ref topLeft, ref size);
                 }
 
                 // If the heading does not fit but body text is already on this page, the whole
                 // section moves to the next page; on an empty area the rows still go on.
-                if (!morePages && _printedPortionOfBody)
-                    return !morePages;
+                if (!roomOnPage && _printedPortionOfBody)
+                    return !roomOnPage;
 
                 // add text until either there's no room or we are done
 
                 bool hasTextForRow = DoesTextExistForRow(columns, currentRow);
                 while (hasTextForRow)
                 {
-                    morePages = IsThereRoomOnThePage(graphics, font, columns, currentRow, 
-                                                     RowType.Row, size);
+                    roomOnPage = IsThereRoomOnThePage(graphics, font, columns, currentRow, 
+                                                      RowType.Row, size);
                     // The first row in an area is always printed even if too tall, otherwise an
                     // oversized row would be retried on every new page forever.
-                    if (morePages || !_printedPortionOfBody)
+                    if (roomOnPage || !_printedPortionOfBody)
                     {
                         PrintRow(graphics, font, columns, currentRow, RowType.Row, ref topLeft, ref size);
                         hasTextForRow = DoesTextExistForRow(columns, ++currentRow);
                         _printedPortionOfBody = true;
                     }
                     else
-                        return !morePages;
+                        return !roomOnPage;
                 }
 
                 // Reset only after the whole section is done, so the next section starts with its
@@ -839,11 +839,11 @@ namespace Sage.Business.CRE
         {
             try
             {
-                bool morePages = IsThereRoomOnThePage(graphics, font, columns, 0, type, size);
-                if (morePages)
+                bool roomOnPage = IsThereRoomOnThePage(graphics, font, columns, 0, type, size);
+                if (roomOnPage)
                     PrintRow(graphics, font, columns, 0, type, ref topLeft, ref size);
 
-                return morePages;
+                return roomOnPage;
             }
             catch (Exception ex)
             {
