@@ -350,7 +350,7 @@ namespace Sage.Business.CRE
             try
             {
                 float columnOverlap = 0.0f;
-                bool textExistsOnDailyTotalLine = false;
+                bool textExistsOnLine = false;
 
                 for (int loop = 0; loop < columns.Count; loop++)
                 {
@@ -379,8 +379,8 @@ namespace Sage.Business.CRE
                     // no line is written, so blank rows vanish from the text file.
                     if (last)
                     {
-                        // do not write an empty line at the end of daily total rows
-                        if (text != string.Empty || textExistsOnDailyTotalLine)
+                        // do not write an empty line unless an earlier column had text
+                        if (text != string.Empty || textExistsOnLine)
                             writer.WriteLine(text);
                     }
                     else
@@ -388,7 +388,7 @@ namespace Sage.Business.CRE
                         if (text != string.Empty)
                         {
                             WriteTextCell(text, ref columnOverlap, column, writer);
-                            textExistsOnDailyTotalLine = true;
+                            textExistsOnLine = true;
                         }
                     }
                     
