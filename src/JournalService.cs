@@ -43,8 +43,7 @@ namespace Sage.Business.CRE
             {
                 using (PrintDocument printDocument = new PrintDocument())
                 {
-                    StandardPrintController printController = new StandardPrintController();
-                    printDocument.PrintController = printController;
+                    printDocument.PrintController = new StandardPrintController();
                 
                     printDocument.PrinterSettings = settings;
 
@@ -99,9 +98,7 @@ namespace Sage.Business.CRE
                 
                 path = GetFileName(path, renameWhenInUse);
                 
-                string extension = Path.GetExtension(path);
-
-                string ext = extension.TrimStart('.');
+                string ext = Path.GetExtension(path).TrimStart('.');
                 
                 switch (ext.ToUpper())
                 {
@@ -155,10 +152,9 @@ namespace Sage.Business.CRE
                 {
                     try
                     {
-                        FileInfo fi = new FileInfo(path);
                         // An exclusive ReadWrite open throws IOException when another process
                         // holds the file, which is the test for "in use".
-                        FileStream fs = fi.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                        FileStream fs = File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
                         fs.Close();
                     }
                     catch (IOException)
@@ -479,9 +475,7 @@ namespace Sage.Business.CRE
         {
             try
             {
-                string output = text.Replace("#PageNumber#", _pageNumber.ToString());
-
-                return output;
+                return text.Replace("#PageNumber#", _pageNumber.ToString());
             }
             catch (Exception ex)
             {
@@ -661,9 +655,7 @@ namespace Sage.Business.CRE
                     hasTextForRow = DoesTextExistForRow(columns, ++currentRow);
                 }
 
-                SizeF size = new SizeF(width, totalHeight);
-
-                return size;
+                return new SizeF(width, totalHeight);
             }
             catch (Exception ex)
             {
@@ -966,9 +958,7 @@ namespace Sage.Business.CRE
 
                 // Styles add to the base font's style and never remove from it; a new Font is made
                 // on each call, and the caller disposes it.
-                Font fontToUse = new Font(font.FontFamily, font.Size, style);
-
-                return fontToUse;
+                return new Font(font.FontFamily, font.Size, style);
             }
             catch (Exception ex)
             {
